@@ -1,0 +1,32 @@
+namespace GoogleMobileAds.Common
+{
+    using System;
+    using GoogleMobileAds.Api;
+
+    /// <summary>
+    /// Banner lifecycle: create with unit, size and position, then load, show or hide, and destroy.
+    /// Results and user actions arrive through the events.
+    /// </summary>
+    internal interface IBannerClient
+    {
+        event EventHandler<EventArgs> OnAdLoaded;
+
+        event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        event EventHandler<EventArgs> OnAdOpening;
+
+        event EventHandler<EventArgs> OnAdClosed;
+
+        event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        void CreateBannerView(string adUnitId, AdSize adSize, AdPosition position);
+
+        void LoadAd(AdRequest request);
+
+        void ShowBannerView();
+
+        void HideBannerView();
+
+        void DestroyBannerView();
+    }
+}
