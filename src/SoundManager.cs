@@ -66,7 +66,7 @@ public class SoundManager : Singleton<SoundManager> {
     /// Requesting the clip that is already assigned does nothing, so the music is not restarted
     /// when a scene asks for it again.
     /// </summary>
-    public void playBGM(AudioClip source) {
+    public void playBGM(AudioClip source = null) {
 
         if (bgmOutput.clip != source) {
 
