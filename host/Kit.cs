@@ -128,7 +128,7 @@ public static class Kit
             }
             object value = f.GetValue(c);
             Type type = f.FieldType;
-            if (type.IsArray && IsFillable(type.GetElementType()))
+            if (type.IsArray && type.GetArrayRank() == 1 && IsFillable(type.GetElementType()))
             {
                 Array arr = value as Array;
                 if (arr == null)

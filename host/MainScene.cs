@@ -47,7 +47,10 @@ static class MainScene
         main.loadingImgSet = Kit.Place(Kit.Ui("loadingImgSet", canvas), 0, -250, 400, 100);
         Kit.Fill(main.loadingImgSet.AddComponent<LoadingObj>());
         main.loadingImgSet.SetActive(false);
-        main.finishObj = Kit.Place(Kit.Img("finishObj", canvas).gameObject, 0, 50, 800, 100);
+        // The finish notice hangs above the top edge and slides down into view.
+        Transform top = Kit.Place(Kit.Ui("topEdge", canvas), 0, 540).transform;
+        main.finishObj = Kit.Place(Kit.Img("finishObj", top).gameObject, 0, 50, 800, 100);
+        main.finishObj.GetComponent<Image>().raycastTarget = false;
         Kit.CoinView(canvas);
         main.exitPanel = BuildExitPanel(canvas);
         Kit.Fill(main);

@@ -71,7 +71,8 @@ public static class Commands
         string cmd = space < 0 ? line : line.Substring(0, space);
         string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
         GameObject go = null;
-        if (cmd == "press" || cmd == "down" || cmd == "up" || ((cmd == "touch" || cmd == "move") && !char.IsDigit(arg[0])))
+        bool point = float.TryParse(arg.Split(' ')[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x);
+        if (cmd == "press" || cmd == "down" || cmd == "up" || ((cmd == "touch" || cmd == "move") && !point))
         {
             go = Find(arg);
             if (go == null)
@@ -173,19 +174,29 @@ public static class Commands
         }
         output.Append(' ', depth * 2).Append(t.name);
         Text text = t.GetComponent<Text>();
-        if (text != null && text.text != null && text.text != "")
+        if (text != null)
         {
-            output.Append(" \"").Append(text.text).Append('"');
+            output.Append(" \"").Append(text.text).Append("\" ").Append(Hex(text.color));
         }
         Image img = t.GetComponent<Image>();
         if (img != null)
         {
-            output.Append(img.enabled ? "" : " hidden").Append(" sprite=").Append(img.sprite != null ? img.sprite.name : "none").Append(' ').Append(Hex(img.color));
+            output.Append(img.enabled ? "" : " hidden").Append(" sprite=").Append(SpriteName(img.sprite)).Append(' ').Append(Hex(img.color));
         }
         SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
         if (sr != null)
         {
-            output.Append(" sprite=").Append(sr.sprite != null ? sr.sprite.name : "none").Append(' ').Append(Hex(sr.color));
+            output.Append(" sprite=").Append(SpriteName(sr.sprite)).Append(' ').Append(Hex(sr.color));
+        }
+        Animator animator = t.GetComponent<Animator>();
+        if (animator != null && animator.stateName != "")
+        {
+            output.Append(" anim=").Append(animator.stateName);
+        }
+        Toggle toggle = t.GetComponent<Toggle>();
+        if (toggle != null && toggle.isOn)
+        {
+            output.Append(" on");
         }
         Button btn = t.GetComponent<Button>();
         if (btn != null && !btn.interactable)
@@ -197,6 +208,23 @@ public static class Commands
         {
             Look(child, depth + 1, output);
         }
+    }
+
+    /// <summary>
+    /// A sprite's name, or for a picture cut from an atlas the texture and the cut rect.
+    /// </summary>
+    static string SpriteName(Sprite spr)
+    {
+        if (spr == null)
+        {
+            return "none";
+        }
+        if (spr.name != "")
+        {
+            return spr.name;
+        }
+        Rect r = spr.rect;
+        return spr.texture.name + "[" + r.x + "," + r.y + " " + r.width + "x" + r.height + "]";
     }
 
     static string Hex(Color c)
@@ -223,6 +251,10 @@ public static class Commands
                 string[] parts = row.Split('\t');
                 output.AppendLine(parts.Length == 3 ? parts[1] + "=" + parts[2] : row);
             }
+        }
+        else
+        {
+            output.AppendLine("(nothing saved yet)");
         }
     }
 }

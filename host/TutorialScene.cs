@@ -61,6 +61,7 @@ static class TutorialScene
         Button skip = Kit.Btn("skipBtn", sets[4].transform, tutorial.Tutorial5SkipBtn);
         Kit.Place(skip.gameObject, 500, 0, 200, 100);
         Image howto = Kit.Place(Kit.Img("howtoFillImg", sets[4].transform).gameObject, 0, 0, 400, 40).GetComponent<Image>();
+        howto.sprite = Kit.Blank("howtoFill");
         howto.type = Image.Type.Filled;
         howto.fillMethod = Image.FillMethod.Horizontal;
         howto.gameObject.AddComponent<FillImgObj>();
@@ -78,6 +79,10 @@ static class TutorialScene
         bear.raycastTarget = false;
         bear.gameObject.AddComponent<numberAni>().loop = true;
         tutorial.clrPupUp.SetActive(false);
+        foreach (GameObject set in sets)
+        {
+            set.SetActive(false);
+        }
 
         // The step fields are set by name: noTouchPanelN, tutorialNImageSet, tutorialNPointer,
         // tutorialNText(2).

@@ -148,8 +148,7 @@ public class GPGSMng : Singleton<GPGSMng>
     }
 
     /// <summary>
-    /// An empty saved game (first play on any device) or a text that does not parse counts as a
-    /// failed load.
+    /// An empty saved game (first play on any device) counts as a failed load.
     /// </summary>
     void OnSavedGameDataRead(SavedGameRequestStatus status, byte[] data)
     {
@@ -157,15 +156,7 @@ public class GPGSMng : Singleton<GPGSMng>
 
         if (success)
         {
-            try
-            {
-                DataBase.GetInstance.StringToGameData(Encoding.UTF8.GetString(data));
-            }
-            catch (Exception e)
-            {
-                Debug.Log("Cloud data broken: " + e.Message);
-                success = false;
-            }
+            DataBase.GetInstance.StringToGameData(Encoding.UTF8.GetString(data));
         }
 
         LoadEnd(success);

@@ -71,6 +71,7 @@ public class GameManager : MonoBehaviour
     Text[] colClues;
     string clearKey;
     string saveKey;
+    int leftToFill = 0;
 
     int life = maxLife;
     bool lifeOn = true;
@@ -139,6 +140,7 @@ public class GameManager : MonoBehaviour
                 Color pixel = atlas.GetPixel(left + x, atlas.height - top - height + y);
                 bool blank = pixel.a < 0.5f || (pixel.r > 0.99f && pixel.g > 0.99f && pixel.b > 0.99f);
                 colorSet[x, y] = blank ? Color.white : pixel;
+                leftToFill += blank ? 0 : 1;
             }
         }
 
@@ -280,6 +282,8 @@ public class GameManager : MonoBehaviour
     void Update()
     {
         PlaceClues();
+        // The select buttons dim while the board, moved with the camera, lies under them.
+        gameUImanager.BtnSetFadeFunc(viewMinObj.position.x, maxPos.position.x);
         if (gameEnd)
         {
             return;
@@ -297,22 +301,19 @@ public class GameManager : MonoBehaviour
 
         // While a pad button is held, each cell the cursor reaches gets the fill mode once; the
         // first cell decides whether a check press clears X's or marks them.
-        if (padClickOn)
-        {
-            if (padClickX != cursorX || padClickY != cursorY)
-            {
-                if (padClickX < 0)
-                {
-                    padClickErase = !fillMode && cellState[cursorX, cursorY] == CHECK;
-                }
-                padClickX = cursorX;
-                padClickY = cursorY;
-                Apply(cursorX, cursorY, cursorX, cursorY, padClickErase);
-            }
-        }
-        else
+        if (!padClickOn)
         {
             padClickX = -1;
+        }
+        else if (padClickX != cursorX || padClickY != cursorY)
+        {
+            if (padClickX < 0)
+            {
+                padClickErase = !fillMode && cellState[cursorX, cursorY] == CHECK;
+            }
+            padClickX = cursorX;
+            padClickY = cursorY;
+            Apply(cursorX, cursorY, cursorX, cursorY, padClickErase);
         }
 
         if (controllerType == CONTROLLERTYPE.PEN)
@@ -388,10 +389,6 @@ public class GameManager : MonoBehaviour
 
     bool OverUI(Vector3 screenPos)
     {
-        if (EventSystem.current == null)
-        {
-            return false;
-        }
         PointerEventData eventData = new PointerEventData(EventSystem.current);
         eventData.position = screenPos;
         List<RaycastResult> results = new List<RaycastResult>();
@@ -514,7 +511,7 @@ public class GameManager : MonoBehaviour
             AutoCheck();
         }
 
-        if (LeftToFill() == 0)
+        if (leftToFill == 0)
         {
             EndGame(true);
         }
@@ -527,60 +524,37 @@ public class GameManager : MonoBehaviour
     void SetCell(int x, int y, int state)
     {
         cellState[x, y] = state;
+        leftToFill -= state == FILL ? 1 : 0;
         tiles[x, y].GetComponent<SpriteRenderer>().sprite = state == FILL ? fillSpr : state == CHECK ? checkSpr : tileSpr;
     }
 
     /// <summary>
-    /// A row or column whose picture cells are all filled gets X on its empty cells.
+    /// A row or column whose picture cells are all filled gets X on its empty cells. Lines 0..height-1
+    /// are the rows, the rest the columns.
     /// </summary>
     void AutoCheck()
     {
-        for (int y = 0; y < height; y++)
+        for (int line = 0; line < height + width; line++)
         {
+            bool row = line < height;
+            int length = row ? width : height;
             bool done = true;
-            for (int x = 0; x < width; x++)
+            for (int i = 0; i < length; i++)
             {
+                int x = row ? i : line - height;
+                int y = row ? line : i;
                 done &= !IsPicture(x, y) || cellState[x, y] == FILL;
             }
-            for (int x = 0; x < width && done; x++)
+            for (int i = 0; i < length && done; i++)
             {
+                int x = row ? i : line - height;
+                int y = row ? line : i;
                 if (cellState[x, y] == EMPTY)
                 {
                     SetCell(x, y, CHECK);
                 }
             }
         }
-        for (int x = 0; x < width; x++)
-        {
-            bool done = true;
-            for (int y = 0; y < height; y++)
-            {
-                done &= !IsPicture(x, y) || cellState[x, y] == FILL;
-            }
-            for (int y = 0; y < height && done; y++)
-            {
-                if (cellState[x, y] == EMPTY)
-                {
-                    SetCell(x, y, CHECK);
-                }
-            }
-        }
-    }
-
-    int LeftToFill()
-    {
-        int left = 0;
-        for (int x = 0; x < width; x++)
-        {
-            for (int y = 0; y < height; y++)
-            {
-                if (IsPicture(x, y) && cellState[x, y] != FILL)
-                {
-                    left++;
-                }
-            }
-        }
-        return left;
     }
 
     /// <summary>
@@ -590,10 +564,6 @@ public class GameManager : MonoBehaviour
     void EndGame(bool success)
     {
         gameEnd = true;
-        touchOn = false;
-        padDragOn = false;
-        penDragOn = false;
-        padDir = DIRECTION.NONE;
         cursorObj.SetActive(false);
         PlayerPrefs.DeleteKey(saveKey);
         if (success)

@@ -96,6 +96,10 @@ public class ListManager : MonoBehaviour
             fadeInAni.Play("StartFadeInAni");
             dataBase.listFadeInEffectOn = false;
         }
+
+        // The scene's CoinView registers itself in its own Start, so the count is shown a frame later.
+        yield return null;
+        dataBase.coinView.NumChage(PlayerPrefs.GetInt("Coin"));
     }
 
     /// <summary>

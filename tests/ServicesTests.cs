@@ -99,8 +99,8 @@ public class ServicesTests : HostTest
         coinView.NumChage(12345);
         Assert.Equal("9999", Coins());
 
+        // A live effect blocks the next one, so 120 showing means 7 showed nothing.
         coinView.PlusCoinAni(7);
-        Assert.Null(Find("coinView/plus5Obj(Clone)"));
         coinView.PlusCoinAni(120);
         Assert.NotNull(Find("coinView/plus120Obj(Clone)"));
         Wait(3);

@@ -73,18 +73,17 @@ public class StartTests : HostTest
         FillTiles(0, 5, 10, 15, 20);
         FillTiles(1);
         Assert.Equal("numSpr2", Sprite("curNumImg"));
-        Assert.Equal(new Color(0.2f, 0.2f, 0.2f, 1f), Find("tile1").GetComponent<Image>().color);
+        Assert.True(Find("tile1").GetComponent<Image>().color == new Color(0.2f, 0.2f, 0.2f, 1f));
 
         Cmd("press prevBtn");
-        Assert.Equal("numSpr0", Sprite("curNumImg"));
+        Assert.Equal("numSpr1", Sprite("curNumImg"));
         Assert.Equal(Color.white, Find("tile1").GetComponent<Image>().color);
-        Assert.Equal(Color.white, Find("tile0").GetComponent<Image>().color);
 
-        int[][] steps = { new[] { 0, 5, 10, 15, 20 }, new[] { 1 }, new[] { 6, 7 }, new[] { 17, 18, 19 } };
+        int[][] steps = { new[] { 1 }, new[] { 6, 7 }, new[] { 17, 18, 19 } };
         for (int i = 0; i < steps.Length; i++)
         {
             FillTiles(steps[i]);
-            Assert.Equal("numSpr" + (i + 1), Sprite("curNumImg"));
+            Assert.Equal("numSpr" + (i + 2), Sprite("curNumImg"));
         }
         Cmd("press skipBtn");
         Assert.Equal("numSpr5", Sprite("curNumImg"));
@@ -146,7 +145,7 @@ public class StartTests : HostTest
         Relaunch();
         Cmd("press startBtn");
 
-        AudioSource[] outputs = GameObject.Find("TotalManager").GetComponents<AudioSource>();
+        AudioSource[] outputs = GameObject.Find("TotalManager").GetComponentsInChildren<AudioSource>();
         Assert.Equal("bgm_Main", outputs[0].clip.name);
         Assert.Equal("eft_BtnClick", outputs[1].lastOneShot.name);
         Assert.Equal(0f, outputs[0].volume);

@@ -31,8 +31,8 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top = 0,
-        Center = 6
+        Top,
+        Center
     }
 
     public class AdFailedToLoadEventArgs : EventArgs

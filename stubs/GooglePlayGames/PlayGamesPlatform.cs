@@ -158,13 +158,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
 {
     public enum SavedGameRequestStatus
     {
-        Success = 1,
-        AuthenticationError = -3
+        Success,
+        AuthenticationError
     }
 
     public enum ConflictResolutionStrategy
     {
-        UseLongestPlaytime = 1
+        UseLongestPlaytime
     }
 
     public interface ISavedGameMetadata

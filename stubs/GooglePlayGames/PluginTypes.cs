@@ -3,12 +3,12 @@ namespace GooglePlayGames.BasicApi
 {
     public enum CommonStatusCodes
     {
-        Success = 0
+        Success
     }
 
     public enum ResponseStatus
     {
-        Success = 1
+        Success
     }
 
     public class PlayerStats

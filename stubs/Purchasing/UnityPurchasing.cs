@@ -6,25 +6,23 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable = 0
+        Consumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete = 0,
-        Pending = 1
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PaymentDeclined = 3,
-        ProductUnavailable = 1
+        PaymentDeclined,
+        ProductUnavailable
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable = 0,
-        NoProductsAvailable = 1
+        PurchasingUnavailable
     }
 
     public class ProductDefinition

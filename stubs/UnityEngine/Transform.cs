@@ -76,30 +76,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Direct child by name; "a/b" walks down.</summary>
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                Transform found = null;
-                foreach (Transform c in t.children)
-                {
-                    if (!c.destroyed && c.name == part)
-                    {
-                        found = c;
-                        break;
-                    }
-                }
-                if (found == null)
-                {
-                    return null;
-                }
-                t = found;
-            }
-            return t;
-        }
-
         /// <summary>Iterates over a copy of the children, so the loop may reparent them.</summary>
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
