@@ -237,24 +237,11 @@ public static class Commands
         return Mathf.Clamp(Mathf.RoundToInt(v * 255), 0, 255).ToString("X2");
     }
 
-    /// <summary>
-    /// PlayerPrefs has no key list, so this shows the saved file (values set but not yet saved
-    /// are missing).
-    /// </summary>
     static void Prefs(StringBuilder output)
     {
-        string path = System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
-        if (System.IO.File.Exists(path))
+        foreach (string row in PlayerPrefs.Lines())
         {
-            foreach (string row in System.IO.File.ReadAllLines(path))
-            {
-                string[] parts = row.Split('\t');
-                output.AppendLine(parts.Length == 3 ? parts[1] + "=" + parts[2] : row);
-            }
-        }
-        else
-        {
-            output.AppendLine("(nothing saved yet)");
+            output.AppendLine(row);
         }
     }
 }

@@ -38,6 +38,18 @@ namespace UnityEngine
             File.WriteAllText(FilePath(loadedFrom), sb.ToString());
         }
 
+        /// <summary>Stand-in only: the current values as `key=value` lines, for the host's prefs command.</summary>
+        public static List<string> Lines()
+        {
+            List<string> lines = new List<string>();
+            foreach (KeyValuePair<string, object> kv in Data)
+            {
+                lines.Add(kv.Key + "=" + kv.Value);
+            }
+            lines.Sort(string.CompareOrdinal);
+            return lines;
+        }
+
         /// <summary>Forget the in-memory values; the next use reads the file again.</summary>
         internal static void Reload() { values = null; }
 
