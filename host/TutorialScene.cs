@@ -65,6 +65,8 @@ static class TutorialScene
         howto.type = Image.Type.Filled;
         howto.fillMethod = Image.FillMethod.Horizontal;
         howto.gameObject.AddComponent<FillImgObj>();
+        // The how-to fill replays while step 5 is shown.
+        sets[4].AddComponent<GameObjReset>().gameObj = new[] { howto.gameObject };
 
         tutorial.curNumImg = Kit.Place(Kit.Img("curNumImg", canvas).gameObject, -800, 400).GetComponent<Image>();
         tutorial.clueText = Kit.Place(Kit.Txt("clueText", canvas).gameObject, 0, 250, 600, 60).GetComponent<Text>();

@@ -142,8 +142,6 @@ namespace UnityEngine
     /// <summary>Plays nothing aloud; keeps what would be heard so tests can see it.</summary>
     public class AudioSource : Behaviour
     {
-        bool playing;
-
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
@@ -151,10 +149,8 @@ namespace UnityEngine
         /// <summary>Stand-in: the last clip given to PlayOneShot.</summary>
         public AudioClip lastOneShot { get; private set; }
 
-        /// <summary>True once Play() ran with a clip (the stand-in never reaches a clip's end).</summary>
-        public bool isPlaying { get { return playing && clip != null; } }
-
-        public void Play() { playing = playing || clip != null; }
+        /// <summary>Nothing to hear: the clip set is what plays.</summary>
+        public void Play() { }
 
         public void PlayOneShot(AudioClip oneShot)
         {
