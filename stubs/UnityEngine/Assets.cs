@@ -184,18 +184,7 @@ namespace UnityEngine
         /// <summary>The first active, enabled camera.</summary>
         public static Camera main
         {
-            get
-            {
-                foreach (GameObject go in Engine.AllObjects())
-                {
-                    Camera cam = go.activeInHierarchy ? go.GetComponent<Camera>() : null;
-                    if (cam != null && cam.enabled)
-                    {
-                        return cam;
-                    }
-                }
-                return null;
-            }
+            get { return Behaviour.FirstEnabled<Camera>(); }
         }
 
         float PixelsPerUnit { get { return Screen.height / (2f * orthographicSize); } }

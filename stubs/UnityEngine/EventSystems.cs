@@ -44,18 +44,7 @@ namespace UnityEngine.EventSystems
         /// <summary>The first active, enabled EventSystem.</summary>
         public static EventSystem current
         {
-            get
-            {
-                foreach (GameObject go in Engine.AllObjects())
-                {
-                    EventSystem es = go.activeInHierarchy ? go.GetComponent<EventSystem>() : null;
-                    if (es != null && es.enabled)
-                    {
-                        return es;
-                    }
-                }
-                return null;
-            }
+            get { return FirstEnabled<EventSystem>(); }
         }
 
         /// <summary>

@@ -204,5 +204,18 @@ namespace UnityEngine
         }
 
         public bool isActiveAndEnabled { get { return !destroyed && enabledFlag && go.activeInHierarchy; } }
+
+        /// <summary>The first enabled T on an active object (Camera.main, EventSystem.current).</summary>
+        internal static T FirstEnabled<T>() where T : Behaviour
+        {
+            foreach (T b in FindObjectsOfType<T>())
+            {
+                if (b.enabled)
+                {
+                    return b;
+                }
+            }
+            return null;
+        }
     }
 }
