@@ -22,12 +22,12 @@ public class GameManager : MonoBehaviour
 
     public enum CONTROLLERTYPE
     {
-        PAD = 0,
-        DRAG,
+        DRAG = 0,
+        PAD,
         PEN
     }
 
-    public CONTROLLERTYPE controllerType = CONTROLLERTYPE.PAD;
+    public CONTROLLERTYPE controllerType = CONTROLLERTYPE.DRAG;
     public GameUImanager gameUImanager;
     public GameObject gameBoard;
     public Transform viewMinObj;
@@ -639,7 +639,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 0 pad, 1 board drag, 2 pen; any line in progress is dropped.
+    /// 0 board touch, 1 pad, 2 pen; any line in progress is dropped.
     /// </summary>
     public void SelectControllerType(int mode)
     {

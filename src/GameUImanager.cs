@@ -603,7 +603,7 @@ public class GameUImanager : MonoBehaviour {
         ControlModeSetting(true, mode);
     }
     /// <summary>
-    /// Applies a control mode (0 joypad, 1 screen drag, 2 pen, per the note below). With change
+    /// Applies a control mode (0 screen touch, 1 joypad, 2 pen, per the note below). With change
     /// true, choosing the mode that is already saved switches back to 0.
     /// </summary>
     void ControlModeSetting(bool change, int mode) {
@@ -621,7 +621,7 @@ public class GameUImanager : MonoBehaviour {
             }
 
             if (PlayerPrefs.GetInt("ControlMode") == mode) {
-                PlayerPrefs.SetInt("ControlMode", 0); //0=조이패드 1=화면드래그1 2=펜마우스 3=화면드래그2
+                PlayerPrefs.SetInt("ControlMode", 0); //0=화면터치 1=조이패드 2=펜마우스
                 mode = 0;
             } else {
                 PlayerPrefs.SetInt("ControlMode", mode);

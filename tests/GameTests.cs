@@ -133,7 +133,14 @@ public class GameTests : HostTest
     public void J15_PadBoardLinesAndPenFillCells()
     {
         Play("1001");
-        // Pad at 0.3 s a step: a held arrow steps at once and again after 0.3 s.
+        // Mode 0 is touching the board: a select tap only chooses the fill mode.
+        Cmd("press selectBtn");
+        Assert.Equal("selectBtnSelectSpr", Part<Image>("selectBtn").sprite.name);
+        Assert.DoesNotContain(Enumerable.Range(0, 25), i => Cell(i % 5, i / 5) != "tileSpr");
+
+        // Mode 1 is the pad, at 0.3 s a step: a held arrow steps at once and again after 0.3 s.
+        Cmd("press controlPadBtnImg");
+        Wait(1f);
         Cmd("press padSpeedBtnSet0");
         Cmd("down padDownBtnImg");
         Wait(0.35f);
@@ -159,7 +166,7 @@ public class GameTests : HostTest
         Assert.Equal(new[] { "fillSpr", "fillSpr", "fillSpr", "tileSpr" }, new[] { Cell(0, 3), Cell(1, 3), Cell(2, 3), Cell(3, 3) });
         Assert.Null(Find("selectNumViewObj"));
 
-        // Board lines (drag mode): a second finger cancels, a release applies.
+        // Back to mode 0, board lines: a second finger cancels, a release applies.
         Cmd("press controlPadBtnImg");
         Wait(1f);
         Cmd("touch Tile_0_1");
@@ -209,7 +216,7 @@ public class GameTests : HostTest
     }
 
     /// <summary>
-    /// Music and sounds off, lives not counted, no auto-X, buttons on the left, drag mode, fast pad.
+    /// Music and sounds off, lives not counted, no auto-X, buttons on the left, the pad, fast pad.
     /// </summary>
     void AssertOptionsApplied()
     {
