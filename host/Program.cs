@@ -84,7 +84,11 @@ public static class Commands
         switch (cmd)
         {
             case "": return;
-            case "press": Engine.Press(go); break;
+            case "press":
+                Input.SetPointer(ScreenPoint(go), true);
+                Engine.Frame();
+                Input.SetPointer(Input.mousePosition, false);
+                break;
             case "down": Engine.PointerDown(go); break;
             case "up": Engine.PointerUp(go); break;
             case "touch":

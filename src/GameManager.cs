@@ -664,7 +664,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Steps the cursor at once, then every padSpeed seconds until StopPadMove.
+    /// Steps the cursor on the next frame, then every padSpeed seconds until StopPadMove; a second
+    /// call in the same frame (a touch enters the arrow and presses it) adds no step.
     /// </summary>
     public void StartPadMove(DIRECTION dir)
     {
@@ -673,8 +674,7 @@ public class GameManager : MonoBehaviour
             return;
         }
         padDir = dir;
-        padTime = 0f;
-        StepCursor();
+        padTime = padSpeed;
     }
 
     public void StopPadMove()

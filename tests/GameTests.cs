@@ -55,6 +55,26 @@ public class GameTests : HostTest
     }
 
     /// <summary>
+    /// Opens the option bar, taps one of its buttons and closes the bar.
+    /// </summary>
+    void Option(string button)
+    {
+        Cmd("press optionBtnImg");
+        Cmd("press " + button);
+        CloseOptions();
+    }
+
+    /// <summary>
+    /// A tap on the bare part of the option bar's backboard closes the bar.
+    /// </summary>
+    void CloseOptions()
+    {
+        Cmd("touch 960 100");
+        Cmd("release");
+        Wait(1f);
+    }
+
+    /// <summary>
     /// Drags the pen by its handle until its tip is over the tile.
     /// </summary>
     void MovePen(int x, int y)
@@ -139,8 +159,7 @@ public class GameTests : HostTest
         Assert.DoesNotContain(Enumerable.Range(0, 25), i => Cell(i % 5, i / 5) != "tileSpr");
 
         // Mode 1 is the pad, at 0.3 s a step: a held arrow steps at once and again after 0.3 s.
-        Cmd("press controlPadBtnImg");
-        Wait(1f);
+        Option("controlPadBtnImg");
         Cmd("press padSpeedBtnSet0");
         Cmd("down padDownBtnImg");
         Wait(0.35f);
@@ -167,8 +186,7 @@ public class GameTests : HostTest
         Assert.Null(Find("selectNumViewObj"));
 
         // Back to mode 0, board lines: a second finger cancels, a release applies.
-        Cmd("press controlPadBtnImg");
-        Wait(1f);
+        Option("controlPadBtnImg");
         Cmd("touch Tile_0_1");
         Cmd("move Tile_3_1");
         Assert.Equal("4", Part<Text>("selectNumText").text);
@@ -182,8 +200,7 @@ public class GameTests : HostTest
         Assert.Equal(new[] { "fillSpr", "fillSpr", "fillSpr" }, new[] { Cell(1, 1), Cell(2, 1), Cell(3, 1) });
 
         // Pen: the button starts a line under the tip, dragging stretches it, the button applies it.
-        Cmd("press penPadBtnImg");
-        Wait(1f);
+        Option("penPadBtnImg");
         MovePen(4, 3);
         Cmd("press penDragBtn");
         MovePen(4, 2);
@@ -202,8 +219,7 @@ public class GameTests : HostTest
         {
             Cmd("press " + button);
         }
-        Cmd("press optionBarBackBoard");
-        Wait(1f);
+        CloseOptions();
         Assert.Null(Find("optionBarBackBoard"));
         Assert.Equal(new[] { 1, 1, 1, 1, 2, 1, 2 }, new[] { "BgmMode", "SoundMode", "LifeMode", "AutoFillMode", "UIMode", "ControlMode", "PadSpeed" }.Select(PlayerPrefs.GetInt));
         AssertOptionsApplied();

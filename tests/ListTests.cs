@@ -63,7 +63,8 @@ public class ListTests : HostTest
         Assert.Equal(1, PlayerPrefs.GetInt("1901_Unlock"));
         Assert.Equal(1, PlayerPrefs.GetInt("Coin"));
 
-        Cmd("press stageBtn0/unlockBtn(Clone)");
+        // A tap on the locked stage lands on its unlock cover.
+        Cmd("press stageBtn0");
         Assert.Contains("1001_Unlock=1", Cmd("prefs"));
         Assert.Contains("Coin=0", Cmd("prefs"));
         Wait(1);

@@ -131,12 +131,10 @@ namespace UnityEngine
             QuitRequested = false;
         }
 
-        /// <summary>Pointer down + up + click straight to the object (handlers found on it or its parents).</summary>
-        public static void Press(GameObject go) { PointerInput.Press(go, true, true); }
+        /// <summary>Pointer down straight to the object (handlers found on it or its parents), no raycast.</summary>
+        public static void PointerDown(GameObject go) { PointerInput.Press(go, true); }
 
-        public static void PointerDown(GameObject go) { PointerInput.Press(go, true, false); }
-
-        public static void PointerUp(GameObject go) { PointerInput.Press(go, false, true); }
+        public static void PointerUp(GameObject go) { PointerInput.Press(go, false); }
 
         internal static void OnFrame(Action<float> tick) { ticks.Add(tick); }
 

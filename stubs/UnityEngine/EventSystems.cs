@@ -160,23 +160,17 @@ namespace UnityEngine.EventSystems
             lastPos = pos;
         }
 
-        /// <summary>Engine.Press/PointerDown/PointerUp: events straight to the object, no raycast.</summary>
-        internal static void Press(GameObject go, bool sendDown, bool sendUp)
+        /// <summary>Engine.PointerDown/PointerUp: the event straight to the object, no raycast.</summary>
+        internal static void Press(GameObject go, bool down)
         {
             PointerEventData d = new PointerEventData(EventSystem.current) { position = go.transform.position, pressPosition = go.transform.position };
-            GameObject target = HandlerOf<IPointerDownHandler>(go);
-            if (sendDown)
+            if (down)
             {
-                Send<IPointerDownHandler>(target, h => h.OnPointerDown(d));
+                Send<IPointerDownHandler>(HandlerOf<IPointerDownHandler>(go), h => h.OnPointerDown(d));
             }
-            target = target ?? HandlerOf<IPointerClickHandler>(go);
-            if (sendUp)
+            else
             {
                 Send<IPointerUpHandler>(HandlerOf<IPointerUpHandler>(go), h => h.OnPointerUp(d));
-            }
-            if (sendDown && sendUp && target != null && target == HandlerOf<IPointerClickHandler>(go))
-            {
-                Send<IPointerClickHandler>(target, h => h.OnPointerClick(d));
             }
         }
 
