@@ -131,7 +131,7 @@ namespace UnityEngine
             QuitRequested = false;
         }
 
-        /// <summary>Pointer down straight to the object (handlers found on it or its parents), no raycast.</summary>
+        /// <summary>Pointer down (PointerUp: up) straight to the object (handlers found on it or its parents), no raycast.</summary>
         public static void PointerDown(GameObject go) { PointerInput.Press(go, true); }
 
         public static void PointerUp(GameObject go) { PointerInput.Press(go, false); }
