@@ -813,7 +813,7 @@ public class GameUImanager : MonoBehaviour {
             }
         } else {
             //펜모드
-            if (PlayerPrefs.GetInt("UIMode") != 2) {
+            if (PlayerPrefs.GetInt("ControlMode") != 2) {
                 if (PenStart != null) {
                     StopCoroutine(PenStart);
                     PenStart = null;
@@ -1029,25 +1029,24 @@ public class GameUImanager : MonoBehaviour {
 
     /// <summary>
     /// Moves the camera root along x toward xPos. With change false it jumps there at once;
-    /// otherwise it steps 10 world units per second and restarts itself every frame until it is
-    /// within 0.1 of the target, then snaps to it.
+    /// otherwise it steps 10 world units per second, never past the target, and restarts itself
+    /// every frame until it is within 0.1 of the target, then snaps to it.
     /// </summary>
     IEnumerator MapMoveStart(float xPos, bool change) {
         if (!change) {
             cameraPos.position = new Vector3(xPos, 0f, 0f);
             yield break;
         }
-        // The 0.1 dead zone is wider than one frame's step at ordinary frame rates (10 units/s at
-        // 60 fps is about 0.17 per frame only below ~100 fps), which stops the camera from
-        // overshooting back and forth around the target.
+        // A step stops at the target, so at any frame rate the camera ends in this 0.1 dead zone
+        // instead of overshooting back and forth around the target.
         if ((xPos - 0.1f < cameraPos.position.x && xPos + 0.1f > cameraPos.position.x)) {
             cameraPos.position = new Vector3(xPos, 0f, 0f);
             yield break;
         }
         if (cameraPos.position.x < xPos) {
-            cameraPos.position = new Vector3(cameraPos.position.x + Time.deltaTime * 10f, 0f, 0f);
+            cameraPos.position = new Vector3(Mathf.Min(cameraPos.position.x + Time.deltaTime * 10f, xPos), 0f, 0f);
         } else if (cameraPos.position.x > xPos) {
-            cameraPos.position = new Vector3(cameraPos.position.x - Time.deltaTime * 10f, 0f, 0f);
+            cameraPos.position = new Vector3(Mathf.Max(cameraPos.position.x - Time.deltaTime * 10f, xPos), 0f, 0f);
         }
         yield return null;
         // Each step starts a fresh coroutine and stores it in GameBoardMove, so stopping

@@ -62,8 +62,7 @@ public class InAppShop : MonoBehaviour
 
     public void RewardAdOn()
     {
-        SoundManager.GetInstance.playEFT(SoundManager.GetInstance.eft_BtnClick);
-        // Both ClosePanel and this method play the click sound, so the sound plays twice.
+        // ClosePanel plays the click sound.
         ClosePanel();
         GPGSMng.GetInstance.ShowRewardBasedVideo();
     }

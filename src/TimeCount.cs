@@ -28,7 +28,9 @@ public class TimeCount : MonoBehaviour
         adViewBtn = gameObject.GetComponent<Button>();       
         if (adViewBtn)
         {
-            adViewBtn.onClick.AddListener(() => LastAdViewTimeReset());
+            // Taken off first, so that enabling again does not add a second listener.
+            adViewBtn.onClick.RemoveListener(LastAdViewTimeReset);
+            adViewBtn.onClick.AddListener(LastAdViewTimeReset);
         }
         if (!PlayerPrefs.HasKey("LastAdViewTime"))
         {

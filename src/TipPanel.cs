@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Help panel with two looping demos, cancel and auto-fill. Only one demo runs at a time, because
-/// each start first calls ResetPanel, which stops both routines and clears all tweens.
+/// each start first calls ResetPanel, which stops both routines and kills the demos' tweens.
 /// </summary>
 public class TipPanel : MonoBehaviour {
 
@@ -71,9 +71,15 @@ public class TipPanel : MonoBehaviour {
     void ResetPanel() {
 
         StopMyCoroutine();
-        // DOTween.Clear kills every tween in the game, not only this panel's, so that no running
-        // fade can overwrite the colors set below.
-        DOTween.Clear();
+        // Kills the demos' own tweens, the fades and the cancel and touch scales, so that no running
+        // fade can overwrite the colors set below. The panel's open or close tween and the rest of
+        // the game's tweens keep running.
+        foreach (Graphic tmpGraphic in GetComponentsInChildren<Graphic>(true)) {
+            tmpGraphic.DOKill();
+        }
+        touchImg.rectTransform.DOKill();
+        cancelFillImg1.rectTransform.DOKill();
+        cancelFillImg2.rectTransform.DOKill();
 
         autoFillCheckImg1.color = new Color(1, 1, 1, 0);
         autoFillCheckImg2.color = new Color(1, 1, 1, 0);

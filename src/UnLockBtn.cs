@@ -64,6 +64,8 @@ public class UnLockBtn : MonoBehaviour
 
             if(!bigMapObj)
             {
+                // A second tap before the stage opens must not spend another coin.
+                gameObject.GetComponent<Button>().interactable = false;
                 StartCoroutine(StartGame());
             }
             else

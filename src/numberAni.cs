@@ -17,8 +17,10 @@ public class numberAni : MonoBehaviour
         gameObject.transform.DOKill();
         gameObject.transform.localScale = Vector2.zero;
         myImage = gameObject.GetComponent<Image>();
-        // Puts back alpha after an earlier fade-out: an alpha of 0 becomes 1.
-        myImage.color += new Color(0, 0, 0, 1f);
+        // Stops a fade-out left over from a previous enable, so it cannot take the alpha back to 0.
+        myImage.DOKill();
+        // Puts back alpha after an earlier fade-out: any alpha becomes 1.
+        myImage.color = new Color(myImage.color.r, myImage.color.g, myImage.color.b, 1f);
         if (loop)
         {
             gameObject.transform.DOScale(1f, animTime).SetEase(Ease.OutBack).SetDelay(delayTime).OnComplete(delegate

@@ -229,6 +229,11 @@ public class GameTests : HostTest
         Cmd("press penPadBtnImg");
         Assert.Equal("penPadOnSpr", Part<Image>("penPadBtnImg").sprite.name);
         Assert.Equal(2, PlayerPrefs.GetInt("ControlMode"));
+
+        // Leaving the pen with the buttons on the left brings them straight back.
+        Wait(1f);
+        Cmd("press penPadBtnImg");
+        Assert.NotNull(Find("selectBtnSet"));
     }
 
     /// <summary>
@@ -272,13 +277,14 @@ public class GameTests : HostTest
         Play("1001");
         Cmd("press optionBtnImg");
         Cmd("press helpBtn");
-        Wait(0.5f);
-        Assert.Equal(Vector3.one, Find("tipPanel").transform.localScale);
 
-        // Cancel demo: after its 2 s opening, a 3.3 s loop of one finger then two.
+        // Cancel demo, started while the panel still opens: after its 2 s opening, a 3.3 s loop of
+        // one finger then two.
         Cmd("press cancelBtn");
         Assert.Null(Find("cancelBtn"));
-        Wait(3.4f);
+        Wait(0.5f);
+        Assert.Equal(Vector3.one, Find("tipPanel").transform.localScale);
+        Wait(2.9f);
         Assert.Equal("twoFingerSpr", Part<Image>("cancelChangeFingerImg").sprite.name);
         Wait(2.3f);
         Assert.Equal("oneFingerSpr", Part<Image>("cancelChangeFingerImg").sprite.name);
@@ -295,7 +301,9 @@ public class GameTests : HostTest
         Wait(2f);
         Assert.Equal(1f, Part<Image>("autoFillCheckImg1").color.a);
 
+        // A demo pressed while the panel closes does not stop the closing.
         Cmd("key Escape");
+        Cmd("press cancelBtn");
         Wait(1f);
         Assert.Null(Find("tipPanel"));
     }

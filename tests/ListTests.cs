@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 using Xunit;
 
 /// <summary>
@@ -115,9 +116,27 @@ public class ListTests : HostTest
 
         Cmd("press zoneBtn1");
         OpenList();
+        RectTransform content = Part<RectTransform>("content");
         Assert.NotNull(Find("PrevButton"));
         Assert.Null(Find("NextButton"));
-        Assert.Equal(-Part<RectTransform>("content").offsetMax.x, Part<RectTransform>("content").localPosition.x);
+        Assert.Equal(-content.offsetMax.x, content.localPosition.x);
+
+        // Shown again after a zone, the view goes back to the big-map page.
+        Cmd("press PrevButton");
+        Wait(1.5f);
+        ScrollViewOption pages = Part<ScrollViewOption>("stageScroll");
+        pages.gameObject.SetActive(false);
+        pages.gameObject.SetActive(true);
+        Assert.Equal(-content.offsetMax.x, content.localPosition.x);
+
+        // With one page and no previous arrow, the view stays on that page and nothing throws.
+        string log = "";
+        Engine.Log = text => log += text;
+        pages.PrevButton = null;
+        pages.RemoveChild(1, out _);
+        Wait(0.5f);
+        Assert.Equal(0f, content.localPosition.x);
+        Assert.DoesNotContain("Exception", log);
     }
 
     [Fact]

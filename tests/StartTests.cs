@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 using Xunit;
 
 /// <summary>
@@ -30,6 +31,16 @@ public class StartTests : HostTest
         Wait(1.5f);
         Assert.Equal("nameJungle", Sprite("mapNameImg"));
         Assert.Equal(DataBase.MAPLIST.JUNGLE, DataBase.GetInstance.curMap);
+
+        // The arrows are optional: without the previous one the next still turns, and nothing
+        // throws.
+        string log = "";
+        Engine.Log = text => log += text;
+        Find("mapScroll").GetComponent<HorizontalScrollSnap>().PrevButton = null;
+        log += Cmd("press NextButton");
+        Wait(1.5f);
+        Assert.Equal("levelIsland", Sprite("mapLevelImg"));
+        Assert.DoesNotContain("Exception", log);
 
         Cmd("press mapCloseBtn");
         Assert.Null(Find("mapSelectPanel"));

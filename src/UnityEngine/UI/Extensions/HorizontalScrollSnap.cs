@@ -97,8 +97,9 @@ namespace UnityEngine.UI.Extensions
 
             _currentScreen = StartingScreen - 1;
 
-            // Normalized position is index / (pages - 1); with 3 pages, page 1 gives 0.5.
-            _scroll_rect.horizontalNormalizedPosition = (float)((float)_currentScreen / (float)(_screens - 1));
+            // Normalized position is index / (pages - 1); with 3 pages, page 1 gives 0.5. A single
+            // page stays at 0.
+            _scroll_rect.horizontalNormalizedPosition = (float)((float)_currentScreen / Mathf.Max(1f, _screens - 1));
             ChangeBulletsInfo(_currentScreen);
             if (mainManager != null)
             {
@@ -156,21 +157,22 @@ namespace UnityEngine.UI.Extensions
 
         private void BtnSetActive(int num)
         {
-            // Written for exactly three pages: index 0 hides Prev and index 2 hides Next.
+            // Written for exactly three pages: index 0 hides Prev and index 2 hides Next. Either
+            // button may be left unassigned.
             if (num == 2)
             {
-                NextButton.SetActive(false);
-                PrevButton.SetActive(true);
+                if (NextButton) NextButton.SetActive(false);
+                if (PrevButton) PrevButton.SetActive(true);
             }
             else if(num == 0)
             {
-                NextButton.SetActive(true);
-                PrevButton.SetActive(false);
+                if (NextButton) NextButton.SetActive(true);
+                if (PrevButton) PrevButton.SetActive(false);
             }
             else
             {
-                NextButton.SetActive(true);
-                PrevButton.SetActive(true);
+                if (NextButton) NextButton.SetActive(true);
+                if (PrevButton) PrevButton.SetActive(true);
             }
         }
 
@@ -323,7 +325,7 @@ namespace UnityEngine.UI.Extensions
                     // reading the content position. This leaves the view on the last page, so
                     // callers set the position again afterwards. With 3 pages the steps are 0, 0.5
                     // and 1.
-                    _scroll_rect.horizontalNormalizedPosition = ((float)(1 / ((float)_screens - 1))) * i;
+                    _scroll_rect.horizontalNormalizedPosition = ((float)(1 / Mathf.Max(1f, _screens - 1))) * i;
                     _positions.Add(_screensContainer.localPosition);
                 }
             }
@@ -368,7 +370,7 @@ namespace UnityEngine.UI.Extensions
 			DistributePages ();
 			
 			// Returns to the page that was current before the pages were redistributed.
-			_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / ((float)_screens - 1);
+			_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / Mathf.Max(1f, _screens - 1);
 		}
 		
 		//Remove a new child and update necessary details (eg. bullets
@@ -398,7 +400,7 @@ namespace UnityEngine.UI.Extensions
 				_currentScreen = _screens - 1; //change current screen to the last screen
 			}
 
-			_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / ((float)_screens - 1);
+			_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / Mathf.Max(1f, _screens - 1);
 		}
 		#region Interfaces
 		public void OnBeginDrag (PointerEventData eventData)

@@ -88,11 +88,15 @@ namespace UnityEngine.UI.Extensions {
             }
             _currentScreen = StartingScreen - 1;
             _scroll_rect = gameObject.GetComponent<ScrollRect>();
-            // Only page 0 is snapped here, since normalized position 0 is the left end. Other
-            // pages are positioned in Start, after DistributePages has built the page list.
+            // Page 0 is the left end. Other pages are positioned in Start on the first enable,
+            // after DistributePages has built the page list, and here on a later enable.
             if (_currentScreen == 0)
             {
                 _scroll_rect.horizontalNormalizedPosition = 0.0f;
+            }
+            else
+            {
+                _scroll_rect.horizontalNormalizedPosition = _currentScreen / Mathf.Max(1f, _screens - 1);
             }
             ChangeBulletsInfo(_currentScreen);
         }
@@ -124,8 +128,8 @@ namespace UnityEngine.UI.Extensions {
 
             _currentScreen = StartingScreen - 1;
             // The page index maps onto 0..1: with 3 pages, page 1 becomes 0.5 and page 2 becomes
-            // 1.
-            _scroll_rect.horizontalNormalizedPosition = 1 * (_currentScreen / ((float) _screens - 1)); // go to desired starting page
+            // 1. A single page stays at 0.
+            _scroll_rect.horizontalNormalizedPosition = 1 * (_currentScreen / Mathf.Max(1f, _screens - 1)); // go to desired starting page
             ChangeBulletsInfo (_currentScreen);
             // if the previous or next button was assigned in the editor - add the needed listeners
             if (NextButton)
@@ -157,9 +161,12 @@ namespace UnityEngine.UI.Extensions {
                 _fastSwipeCounter++;
             }
 
-            // Only Next shows on the first page and only Prev on any other page. Both fields must
-            // be assigned, because they are dereferenced here unconditionally. The activeSelf
-            // checks make SetActive run only when the state changes.
+            // Only Next shows on the first page and only Prev on any other page, when both are
+            // assigned. The activeSelf checks make SetActive run only when the state changes.
+            if (!NextButton || !PrevButton)
+            {
+                return;
+            }
             if (_currentScreen == 0 && PrevButton.activeSelf)
             {
                 NextButton.SetActive(true);
@@ -324,7 +331,7 @@ namespace UnityEngine.UI.Extensions {
                 // the content position. This leaves the content at the last page, so callers
                 // reposition afterwards. With no children, _positions stays empty.
                 for (float i_Normalized = 0; i_Normalized < _screens; i_Normalized++) {
-                    _scroll_rect.horizontalNormalizedPosition = i_Normalized / (_screens - 1);
+                    _scroll_rect.horizontalNormalizedPosition = i_Normalized / Mathf.Max(1f, _screens - 1);
                     _positions.Add (_screensContainer.localPosition);
                 }
             }
@@ -364,7 +371,7 @@ namespace UnityEngine.UI.Extensions {
             DistributePages ();
 
             // Move to current page
-            _scroll_rect.horizontalNormalizedPosition = 1 * (_currentScreen / ((float) _screens - 1)); // go to current page
+            _scroll_rect.horizontalNormalizedPosition = 1 * (_currentScreen / Mathf.Max(1f, _screens - 1)); // go to current page
         }
         public void RemoveChild(int index, out GameObject ChildRemoved) {
             ChildRemoved = null;
@@ -392,7 +399,7 @@ namespace UnityEngine.UI.Extensions {
                 _currentScreen = _screens - 1;
             }
             // Move to current page
-            _scroll_rect.horizontalNormalizedPosition = 1 * (_currentScreen / ((float) _screens - 1)); // go to current page
+            _scroll_rect.horizontalNormalizedPosition = 1 * (_currentScreen / Mathf.Max(1f, _screens - 1)); // go to current page
         }
 
         /// <summary>
