@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The Game scene jobs J14-J18 and the board's rules, played through taps, lines, the pad and the
+/// The Game scene and the board's rules, played through taps, lines, the pad and the
 /// pen on the stages' pictures (rows written top row first).
 /// </summary>
 public class GameTests : HostTest
@@ -97,7 +97,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void J14_PlayingAStageToTheEndShowsTheSuccessPanel()
+    public void PlayingAStageToTheEndShowsTheSuccessPanel()
     {
         Play("1001");
         AssertClues("RowClue_", "1", "3", "5", "5", "1 1");
@@ -131,7 +131,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void J14_LosingAllLivesShowsTheFailPanelAndLeavesNoSave()
+    public void LosingAllLivesShowsTheFailPanelAndLeavesNoSave()
     {
         Play("1002");
         int[][] wrong = { new[] { 0, 4 }, new[] { 1, 4 }, new[] { 3, 4 }, new[] { 4, 4 }, new[] { 0, 3 } };
@@ -150,7 +150,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void J15_PadBoardLinesAndPenFillCells()
+    public void PadBoardLinesAndPenFillCells()
     {
         Play("1001");
         // Mode 0 is touching the board: a select tap only chooses the fill mode.
@@ -210,7 +210,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void J16_OptionsToggleTheirSettingsAndStayForTheNextGame()
+    public void OptionsToggleTheirSettingsAndStayForTheNextGame()
     {
         Play("1001");
         Cmd("press optionBtnImg");
@@ -254,7 +254,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void J17_LeavingMidPuzzleSavesTheBoardAndReenteringRestoresIt()
+    public void LeavingMidPuzzleSavesTheBoardAndReenteringRestoresIt()
     {
         Play("1001");
         Tap(2, 0);
@@ -272,7 +272,7 @@ public class GameTests : HostTest
     }
 
     [Fact]
-    public void J18_HelpPanelRunsEachDemoAndBackClosesIt()
+    public void HelpPanelRunsEachDemoAndBackClosesIt()
     {
         Play("1001");
         Cmd("press optionBtnImg");

@@ -5,7 +5,7 @@ using UnityEngine.UI.Extensions;
 using Xunit;
 
 /// <summary>
-/// The List scene jobs J9-J13, on the Island map (stages 1001-1003, big map 1901 with zone 2 given).
+/// The List scene, on the Island map (stages 1001-1003, big map 1901 with zone 2 given).
 /// </summary>
 public class ListTests : HostTest
 {
@@ -30,7 +30,7 @@ public class ListTests : HostTest
     }
 
     [Fact]
-    public void J9_StageButtonsShowLockedOpenSavedAndCleared()
+    public void StageButtonsShowLockedOpenSavedAndCleared()
     {
         OpenList("1002_Unlock", "1003_Unlock", "Save_1003");
         Assert.Equal("num1", Part<Image>("stageBtn0/unlockBtn(Clone)/numImg").sprite.name);
@@ -49,7 +49,7 @@ public class ListTests : HostTest
     }
 
     [Fact]
-    public void J10_CoinsUnlockStagesAndTooFewOpenTheShop()
+    public void CoinsUnlockStagesAndTooFewOpenTheShop()
     {
         PlayerPrefs.SetInt("Coin", 0);
         OpenList();
@@ -74,7 +74,7 @@ public class ListTests : HostTest
     }
 
     [Fact]
-    public void J11_BigMapZonesShowCoveredSolvedAndUnsolvedAndPlay()
+    public void BigMapZonesShowCoveredSolvedAndUnsolvedAndPlay()
     {
         OpenList("1901_Unlock", "1901_3", "Save_1901_4");
         Assert.Equal(new Color(0, 0, 0, 1), Part<Image>("zoneBtn2").color);
@@ -96,7 +96,7 @@ public class ListTests : HostTest
     }
 
     [Fact]
-    public void J12_PagesSwitchAndTheHintStopsOnceUsed()
+    public void PagesSwitchAndTheHintStopsOnceUsed()
     {
         OpenList("1901_Unlock");
         RectTransform hint = Part<RectTransform>("NextButton");
@@ -140,7 +140,7 @@ public class ListTests : HostTest
     }
 
     [Fact]
-    public void J13_BackToMainOpensTheMapChoice()
+    public void BackToMainOpensTheMapChoice()
     {
         OpenList();
         Cmd("press goMainBtn");

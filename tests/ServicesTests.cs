@@ -7,8 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Sign-in, banner, cloud save, exit panel ad, achievements, rewarded ad, shop and coin counter
-/// (J1, J2, J5, J6, J19, J20, J21).
+/// Sign-in, banner, cloud save, exit panel ad, achievements, rewarded ad, shop and coin counter.
 /// </summary>
 public class ServicesTests : HostTest
 {
@@ -27,7 +26,7 @@ public class ServicesTests : HostTest
     }
 
     [Fact]
-    public void J1_StartUpLoadsTheStagesSignsInAndShowsTheBanner()
+    public void StartUpLoadsTheStagesSignsInAndShowsTheBanner()
     {
         Assert.Equal("Main", Scene);
         Assert.True(DataBase.GetInstance.mapData.ContainsKey("1001"));
@@ -36,7 +35,7 @@ public class ServicesTests : HostTest
     }
 
     [Fact]
-    public void J2_FirstLaunchRestoresTheCloudOrGivesStartingCoins()
+    public void FirstLaunchRestoresTheCloudOrGivesStartingCoins()
     {
         Assert.Equal("15", Coins());
         PlayerPrefs.SetInt("Coin", 123);
@@ -64,7 +63,7 @@ public class ServicesTests : HostTest
     }
 
     [Fact]
-    public void J5_BackKeyOpensTheExitPanelWithItsAdAndClosesIt()
+    public void BackKeyOpensTheExitPanelWithItsAdAndClosesIt()
     {
         Cmd("key Escape");
         Assert.NotNull(Find("exitPanel"));
@@ -78,7 +77,7 @@ public class ServicesTests : HostTest
     }
 
     [Fact]
-    public void J6_AchievementsButtonOpensTheAchievementsAndPostsAreReported()
+    public void AchievementsButtonOpensTheAchievementsAndPostsAreReported()
     {
         Cmd("press achievementBtn");
         Assert.True(PlayGamesPlatform.Instance.AchievementsUIShown);
@@ -89,7 +88,7 @@ public class ServicesTests : HostTest
     }
 
     [Fact]
-    public void J19_CounterShowsUpToFourDigitsAndPlusEffectsForKnownAmounts()
+    public void CounterShowsUpToFourDigitsAndPlusEffectsForKnownAmounts()
     {
         CoinView coinView = DataBase.GetInstance.coinView;
         coinView.NumChage(7);
@@ -108,7 +107,7 @@ public class ServicesTests : HostTest
     }
 
     [Fact]
-    public void J20_ShopPurchasesAddCoinsOnlyWhenPaid()
+    public void ShopPurchasesAddCoinsOnlyWhenPaid()
     {
         Cmd("press inAppShopOnBtn");
         Cmd("press coin40Btn");
@@ -133,7 +132,7 @@ public class ServicesTests : HostTest
     }
 
     [Fact]
-    public void J21_RewardedAdUnlocksAfterTheCountdownAndGivesFiveCoins()
+    public void RewardedAdUnlocksAfterTheCountdownAndGivesFiveCoins()
     {
         PlayerPrefs.SetString("LastAdViewTime", DateTime.Now.ToString());
         Cmd("press inAppShopOnBtn");

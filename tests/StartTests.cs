@@ -4,7 +4,7 @@ using UnityEngine.UI.Extensions;
 using Xunit;
 
 /// <summary>
-/// Main, Tutorial and intro jobs (J3, J4, J7, J8), the save string (J22) and sound volumes (J23).
+/// The map carousel, map entry, tutorial and intros, the save string and sound volumes.
 /// </summary>
 public class StartTests : HostTest
 {
@@ -14,7 +14,7 @@ public class StartTests : HostTest
     }
 
     [Fact]
-    public void J3_TitleOpensTheMapCarouselWhoseArrowsChangeTheMap()
+    public void TitleOpensTheMapCarouselWhoseArrowsChangeTheMap()
     {
         Cmd("press startBtn");
         Wait(0.5f);
@@ -49,7 +49,7 @@ public class StartTests : HostTest
     }
 
     [Fact]
-    public void J4_EnteringAMapPlaysItsIntroOnlyTheFirstTime()
+    public void EnteringAMapPlaysItsIntroOnlyTheFirstTime()
     {
         Cmd("press startBtn");
         Assert.Contains("scene JungleIntro", Cmd("press goListBtn") + Cmd("wait 1"));
@@ -76,7 +76,7 @@ public class StartTests : HostTest
     }
 
     [Fact]
-    public void J7_TutorialStepsAdvanceAsTheirTilesAreFilled()
+    public void TutorialStepsAdvanceAsTheirTilesAreFilled()
     {
         Cmd("press tutorialBtn");
         Wait(0.5f);
@@ -111,7 +111,7 @@ public class StartTests : HostTest
     }
 
     [Fact]
-    public void J8_EachIntroEndsInListWithItsFadeIn()
+    public void EachIntroEndsInListWithItsFadeIn()
     {
         foreach (string intro in new[] { "JungleIntro", "IslandIntro", "SouthpoleIntro" })
         {
@@ -126,7 +126,7 @@ public class StartTests : HostTest
     }
 
     [Fact]
-    public void J22_SaveStringRestoresTheSameKeysAndValues()
+    public void SaveStringRestoresTheSameKeysAndValues()
     {
         string[] keys = { "1001", "1002_Unlock", "1901_3", "1_Ch1", "2_Clr", "3_Start", "Coin", "AdOff" };
         for (int i = 0; i < keys.Length; i++)
@@ -148,7 +148,7 @@ public class StartTests : HostTest
     }
 
     [Fact]
-    public void J23_MusicAndEffectsFollowTheSavedVolumes()
+    public void MusicAndEffectsFollowTheSavedVolumes()
     {
         PlayerPrefs.SetInt("BgmVolume", 0);
         PlayerPrefs.SetInt("EftVolume", 0);
