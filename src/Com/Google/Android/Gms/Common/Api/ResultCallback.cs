@@ -12,6 +12,6 @@ namespace Com.Google.Android.Gms.Common.Api
        * PendingResult#setResultCallback}. Removes the reference to this {@link ResultCallback}.
        * @param result The result object for this call.
        */
-        void onResult(R arg_Result_1);
+        void onResult(R result);
     }
 }
