@@ -28,7 +28,7 @@ public class CoinAnimation : MonoBehaviour
         Singleton<SoundManager>.GetInstance.playEFT(Singleton<SoundManager>.GetInstance.eft_GetCoin1);
         // Shows the Coin value already in PlayerPrefs; nothing here adds to it.
         Singleton<DataBase>.GetInstance.coinView.NumChage(PlayerPrefs.GetInt("Coin"));
-        Singleton<DataBase>.GetInstance.coinView.PlusCoinAni(5);
+        Singleton<DataBase>.GetInstance.coinView.PlusCoinAni(DataBase.adViewCoin);
    
         Destroy(gameObject);
     }

@@ -88,19 +88,19 @@ public class CoinView : MonoBehaviour
     {
         if(plusAniObj == null)
         {
-            if(num == 5)
+            if(num == DataBase.adViewCoin)
             {
                 plusAniObj = Instantiate(plus5Obj);
             }
-            else if(num == 40)
+            else if(num == DataBase.addCoin1)
             {
                 plusAniObj = Instantiate(plus40Obj);
             }
-            else if(num == 120)
+            else if(num == DataBase.addCoin2)
             {
                 plusAniObj = Instantiate(plus120Obj);
             }
-            else if(num == 350)
+            else if(num == DataBase.addCoin3)
             {
                 plusAniObj = Instantiate(plus350Obj);
             }

@@ -38,15 +38,15 @@ public class InAppEventAni : MonoBehaviour
 
         if(aniObj == Get40CoinObj)
         {
-            plusCoin = 40;
+            plusCoin = DataBase.addCoin1;
         }
         else if(aniObj == Get120CoinObj)
         {
-            plusCoin = 120;
+            plusCoin = DataBase.addCoin2;
         }
         else if(aniObj == Get350CoinObj)
         {
-            plusCoin = 350;
+            plusCoin = DataBase.addCoin3;
         }
 
         yield return new WaitForSeconds(0.5f);

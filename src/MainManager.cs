@@ -109,7 +109,7 @@ public class MainManager : MonoBehaviour {
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
                 PlayerPrefs.SetInt("FirstStart", 1);
-                PlayerPrefs.SetInt("Coin", 15);
+                PlayerPrefs.SetInt("Coin", DataBase.startCoin);
                 PlayerPrefs.Save();
                 DataBase.GetInstance.coinView.NumChage(PlayerPrefs.GetInt("Coin"));
                 GPGSMng.GetInstance.AdmobOn();
@@ -129,7 +129,7 @@ public class MainManager : MonoBehaviour {
                 else
                 {
                     PlayerPrefs.SetInt("FirstStart", 1);
-                    PlayerPrefs.SetInt("Coin", 15);
+                    PlayerPrefs.SetInt("Coin", DataBase.startCoin);
                     PlayerPrefs.Save();
                     DataBase.GetInstance.coinView.NumChage(PlayerPrefs.GetInt("Coin"));
 
@@ -180,7 +180,7 @@ public class MainManager : MonoBehaviour {
                 firstStartTouchEftObj.SetActive(true);
                 firstStartTouchFingerObj.SetActive(true);
 
-                PlayerPrefs.SetInt("Coin", 15);
+                PlayerPrefs.SetInt("Coin", DataBase.startCoin);
                 DataBase.GetInstance.coinView.NumChage(PlayerPrefs.GetInt("Coin"));
             }
         }
@@ -212,7 +212,7 @@ public class MainManager : MonoBehaviour {
         else
         {
             // A failed restore falls back to the 15 starting coins.
-            PlayerPrefs.SetInt("Coin", 15);
+            PlayerPrefs.SetInt("Coin", DataBase.startCoin);
             DataBase.GetInstance.coinView.NumChage(PlayerPrefs.GetInt("Coin"));
         }
     }

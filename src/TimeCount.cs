@@ -48,7 +48,7 @@ public class TimeCount : MonoBehaviour
         adCountTimer.SetActive(true);
         adViewBtn.interactable = false;
         // The wait is 3 minutes; this replaces the field's initial 1.
-        adActiveTime = 3;
+        adActiveTime = DataBase.adActiveTime;
         StartCoroutine(CountStart());
     }
 
@@ -123,7 +123,7 @@ public class TimeCount : MonoBehaviour
         adOn = false;
         adCountTimer.SetActive(true);
         adViewBtn.interactable = false;
-        adActiveTime = 3;
+        adActiveTime = DataBase.adActiveTime;
         StartCoroutine(CountStart());
     }
 
