@@ -7,7 +7,7 @@ public class ExitPanel : MonoBehaviour
     void OnEnable()
     {
         // Routes the back action to ClosePanel while this panel is open.
-        Singleton<DataBase>.GetInstance.pupUpDelegate = new DataBase.popupOnDelegate(ClosePanel);
+        Singleton<DataBase>.GetInstance.pupUpDelegate = ClosePanel;
         Singleton<GPGSMng>.GetInstance.AdmobOff();
         Singleton<GPGSMng>.GetInstance.NativeAdOn();
     }

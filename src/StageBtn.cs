@@ -48,7 +48,7 @@ public class StageBtn : MonoBehaviour
         }
         else
         {
-            if (PlayerPrefs.HasKey($"{key}"))
+            if (PlayerPrefs.HasKey(key))
             {
                 if (unlockObj != null)
                 {

@@ -99,7 +99,7 @@ namespace UnityEngine.UI.Extensions
 
             // Normalized position is index / (pages - 1); with 3 pages, page 1 gives 0.5. A single
             // page stays at 0.
-            _scroll_rect.horizontalNormalizedPosition = (float)((float)_currentScreen / Mathf.Max(1f, _screens - 1));
+            _scroll_rect.horizontalNormalizedPosition = _currentScreen / Mathf.Max(1f, _screens - 1);
             ChangeBulletsInfo(_currentScreen);
             if (mainManager != null)
             {
@@ -306,12 +306,12 @@ namespace UnityEngine.UI.Extensions
 				newSize = new Vector2(gameObject.GetComponent<RectTransform>().sizeDelta.x,gameObject.GetComponent<RectTransform>().sizeDelta.y);
                 child.sizeDelta = newSize;
 
-				child.anchoredPosition = new Vector2 ((float)(currentPosition), 0f);
+				child.anchoredPosition = new Vector2 (currentPosition, 0f);
             }
 
 			//Fix for full swipe on last pages width
 			int endOffset = currentPosition + (offset * -1) ;
-			_screensContainer.GetComponent<RectTransform> ().offsetMax = new Vector2 ((float)endOffset, 0);
+			_screensContainer.GetComponent<RectTransform> ().offsetMax = new Vector2 (endOffset, 0);
 
 
 			_screens = _screensContainer.childCount;
@@ -325,7 +325,7 @@ namespace UnityEngine.UI.Extensions
                     // reading the content position. This leaves the view on the last page, so
                     // callers set the position again afterwards. With 3 pages the steps are 0, 0.5
                     // and 1.
-                    _scroll_rect.horizontalNormalizedPosition = ((float)(1 / Mathf.Max(1f, _screens - 1))) * i;
+                    _scroll_rect.horizontalNormalizedPosition = (1 / Mathf.Max(1f, _screens - 1)) * i;
                     _positions.Add(_screensContainer.localPosition);
                 }
             }
@@ -370,7 +370,7 @@ namespace UnityEngine.UI.Extensions
 			DistributePages ();
 			
 			// Returns to the page that was current before the pages were redistributed.
-			_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / Mathf.Max(1f, _screens - 1);
+			_scroll_rect.horizontalNormalizedPosition = _currentScreen / Mathf.Max(1f, _screens - 1);
 		}
 		
 		//Remove a new child and update necessary details (eg. bullets
@@ -400,7 +400,7 @@ namespace UnityEngine.UI.Extensions
 				_currentScreen = _screens - 1; //change current screen to the last screen
 			}
 
-			_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / Mathf.Max(1f, _screens - 1);
+			_scroll_rect.horizontalNormalizedPosition = _currentScreen / Mathf.Max(1f, _screens - 1);
 		}
 		#region Interfaces
 		public void OnBeginDrag (PointerEventData eventData)
