@@ -310,7 +310,7 @@ public class GameUImanager : MonoBehaviour {
             lifePanel.anchorMax = anchorPos3;
             lifePanel.anchorMin = anchorPos3;
             lifePanel.anchoredPosition = new Vector3(-57, -200f, 0f);
-            //조이패드 모드
+            //화면 터치 모드
             if (PlayerPrefs.GetInt("ControlMode") == 0) {
                 if (GameBoardMove != null) {
                     StopCoroutine(GameBoardMove);
@@ -334,7 +334,7 @@ public class GameUImanager : MonoBehaviour {
                 selectBtnSet.DOAnchorPosX(rightBtnSetPosX, aniPlayTime, true);
                 lifePanel.DOAnchorPosY(30, aniPlayTime);
             }
-            ////화면 드래그 모드
+            ////조이패드 모드
             else {
                 if (GameBoardMove != null) {
                     StopCoroutine(GameBoardMove);
@@ -375,7 +375,7 @@ public class GameUImanager : MonoBehaviour {
             Vector2 anchorPos2 = new Vector2(1f, 0.5f);
             padControllerSet.anchorMax = anchorPos2;
             padControllerSet.anchorMin = anchorPos2;
-            //조이패드 모드
+            //화면 터치 모드
             if (PlayerPrefs.GetInt("ControlMode") == 0) {
                 if (GameBoardMove != null) {
                     StopCoroutine(GameBoardMove);
@@ -403,7 +403,7 @@ public class GameUImanager : MonoBehaviour {
                 selectBtnSet.DOAnchorPosX(leftBtnSetPosX, aniPlayTime, true);
                 lifePanel.DOAnchorPosY(30, aniPlayTime);
             }
-            ////화면 드래그 모드
+            ////조이패드 모드
             else {
                 if (GameBoardMove != null) {
                     StopCoroutine(GameBoardMove);
@@ -412,8 +412,8 @@ public class GameUImanager : MonoBehaviour {
                 GameBoardMove = StartCoroutine(MapMoveStart(boardCenterPos, false));
                 padDragObj.rectTransform.localScale = new Vector3(1, 1, 1);
 
-                // In mirrored drag mode the x offsets are negated because the anchors sit on the
-                // opposite side.
+                // In the mirrored joypad layout the x offsets are negated because the anchors sit
+                // on the opposite side.
                 selectBtnSet.anchoredPosition = new Vector3(-centerBtnSetPosX - 800, -100f, 0f);
                 checkBtn.anchoredPosition = new Vector3(0f, 50f, 0f);
 
@@ -427,8 +427,8 @@ public class GameUImanager : MonoBehaviour {
                 padRightBtnImg.color = new Color(1f, 1f, 1f, 1f);
                 padLeftBtnImg.color = new Color(1f, 1f, 1f, 1f);
 
-                // In mode 2 drag layout the select buttons are dimmed to 0.4 alpha while the pad
-                // arrows are opaque, the reverse of mode 1.
+                // In the UIMode 2 joypad layout the select buttons are dimmed to 0.4 alpha while
+                // the pad arrows are opaque, the reverse of UIMode 1.
                 Color myColor = new Color(1, 1, 1, 0.4f);
                 selectBtnImg.color = myColor;
                 checkBtnImg.color = myColor;
@@ -830,7 +830,7 @@ public class GameUImanager : MonoBehaviour {
         // The life panel moves in its own coroutine so it can swap sides while the buttons
         // animate.
         lifePanelMove = StartCoroutine(LifeMoveAni());
-        //인북모드
+        //오른쪽 모드
         if (PlayerPrefs.GetInt("UIMode") == 1) {
             uiChangeBtnImg.sprite = rightUISpr;
             if (GameBoardMove != null) {
@@ -840,12 +840,12 @@ public class GameUImanager : MonoBehaviour {
             if (change) {
                 selectBtnSet.DOAnchorPosX(selectBtnSet.anchoredPosition.x - 800, 0.5f, true);
             }
-            //조이패드 모드
+            //화면 터치 모드
             if (PlayerPrefs.GetInt("ControlMode") == 0) {
                 GameBoardMove = StartCoroutine(MapMoveStart(boardLeftPos, true));
                 checkBtn.DOAnchorPos(new Vector2(0f, 0f), 0.5f, true);
             }
-            ////화면 드래그 모드
+            ////조이패드 모드
             else {
                 GameBoardMove = StartCoroutine(MapMoveStart(boardCenterPos, true));
                 checkBtn.DOAnchorPos(new Vector2(0f, 50f), 0.5f, true);
@@ -874,7 +874,7 @@ public class GameUImanager : MonoBehaviour {
             if (change) {
                 selectBtnSet.anchoredPosition = new Vector3(rightBtnSetPosX + 800, -100f, 0f);
             }
-            //조이패드 모드
+            //화면 터치 모드
             if (PlayerPrefs.GetInt("ControlMode") == 0) {
                 // Once the buttons have arrived, the fade check runs against the board edges so
                 // they dim if the board lies under them.
@@ -895,7 +895,7 @@ public class GameUImanager : MonoBehaviour {
                 checkBtnImg.DOColor(changeColor, 2f);
                 padDragObj.DOColor(changeColor, 2f);
             }
-            ////화면 드래그 모드
+            ////조이패드 모드
             else {
                 selectBtnSet.DOAnchorPosX(centerBtnSetPosX, aniPlayTime, true);
                 checkBtn.anchoredPosition = new Vector3(0f, 50f, 0f);
@@ -927,12 +927,12 @@ public class GameUImanager : MonoBehaviour {
                 selectBtnSet.DOAnchorPosX(selectBtnSet.anchoredPosition.x + 800, 0.5f, true);
             }
 
-            //조이패드 모드
+            //화면 터치 모드
             if (PlayerPrefs.GetInt("ControlMode") == 0) {
                 GameBoardMove = StartCoroutine(MapMoveStart(boardRightPos, true));
                 checkBtn.DOAnchorPos(new Vector2(0f, 0f), 0.5f, true);
             }
-            ////화면 드래그 모드
+            ////조이패드 모드
             else {
                 GameBoardMove = StartCoroutine(MapMoveStart(boardCenterPos, true));
                 checkBtn.DOAnchorPos(new Vector2(0f, 50f), 0.5f, true);
@@ -960,7 +960,7 @@ public class GameUImanager : MonoBehaviour {
             if (change) {
                 selectBtnSet.anchoredPosition = new Vector3(leftBtnSetPosX - 800, -100f, 0f);
             }
-            //조이패드 모드
+            //화면 터치 모드
             if (PlayerPrefs.GetInt("ControlMode") == 0) {
                 selectBtnSet.DOAnchorPosX(leftBtnSetPosX, aniPlayTime, true);
 
@@ -969,7 +969,7 @@ public class GameUImanager : MonoBehaviour {
                 checkBtnImg.DOColor(changeColor, 2f);
                 padDragObj.DOColor(changeColor, 2f);
             }
-            ////화면 드래그 모드
+            ////조이패드 모드
             else {
                 selectBtnSet.DOAnchorPosX(-centerBtnSetPosX, aniPlayTime, true);
 
@@ -1056,9 +1056,9 @@ public class GameUImanager : MonoBehaviour {
 
 
     /// <summary>
-    /// Moves the life panel to the bottom left only for UIMode 2 without drag mode 1; otherwise to
-    /// the bottom right. It drops below the screen, changes anchor, and rises again, and does
-    /// nothing if it is already in place at y 30 or more.
+    /// Moves the life panel to the bottom left only for UIMode 2 without the joypad (ControlMode
+    /// 1); otherwise to the bottom right. It drops below the screen, changes anchor, and rises
+    /// again, and does nothing if it is already in place at y 30 or more.
     /// </summary>
     IEnumerator LifeMoveAni() {
         if ((PlayerPrefs.GetInt("ControlMode") != 1) && (PlayerPrefs.GetInt("UIMode") == 2)) {
@@ -1099,8 +1099,8 @@ public class GameUImanager : MonoBehaviour {
 
     /// <summary>
     /// The selection counter shows only when two or more cells are selected. Its position follows
-    /// the pointer in joypad mode, the given lastPos in drag mode, and sits 70 units above the pen
-    /// in pen mode.
+    /// the pointer in screen touch mode, the given lastPos in joypad mode, and sits 70 units above
+    /// the pen in pen mode.
     /// </summary>
     public void SelectNumViewOn(int num, Vector2 lastPos) {
         if (num < 2) {
