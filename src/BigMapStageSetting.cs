@@ -118,7 +118,7 @@ public class BigMapStageSetting : MonoBehaviour
 
     private void NonClearBigMapSetting(int bigMapSize)  //클리어하지 않은 맵
     {
-        int tryCount = 0;
+        int clearZoneCount = 0;
         for (int i = 1; i <= bigMapSize; i++)
         {
             for (int j = 0; j < mapData.completeDivision.Count; j++)
@@ -133,7 +133,7 @@ public class BigMapStageSetting : MonoBehaviour
                     bigMapBtnSet[i - 1].GetComponent<Button>().interactable = false;
 
                     // Both covered zones and solved zones count toward finishing the map.
-                    tryCount += 1;
+                    clearZoneCount += 1;
                     goto NonClearFor;
                 }
             }
@@ -142,7 +142,7 @@ public class BigMapStageSetting : MonoBehaviour
             if (PlayerPrefs.HasKey(buttonKey))
             {
                 bigMapBtnSet[i - 1].GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
-                tryCount += 1;
+                clearZoneCount += 1;
             }
             else
             {
@@ -166,7 +166,7 @@ public class BigMapStageSetting : MonoBehaviour
 
         // Once every zone is covered or solved, the map is stored as cleared and the covers and
         // grid lines fade out over 3 seconds.
-        if(tryCount == bigMapSize)
+        if(clearZoneCount == bigMapSize)
         {
             PlayerPrefs.SetInt(key, 1);
 

@@ -81,8 +81,8 @@ public class PenMove : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndDra
         // After a drag the pen snaps to the last entry of dragList, screen-converted like the
         // clamp bounds.
         Vector2 endPos = gameManager.dragList[gameManager.dragList.Count - 1].transform.position; //마지막 좌표값 
-        Vector2 worldEndPos = Camera.main.WorldToScreenPoint(endPos);
-        penObj.transform.position = worldEndPos;
+        Vector2 screenEndPos = Camera.main.WorldToScreenPoint(endPos);
+        penObj.transform.position = screenEndPos;
         // Offset is cleared so the next press measures a fresh one.
         offSet = Vector2.zero;
     }
