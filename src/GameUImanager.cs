@@ -1056,8 +1056,8 @@ public class GameUImanager : MonoBehaviour {
 
 
     /// <summary>
-    /// Moves the life panel to the bottom left only for UIMode 2 without the joypad (ControlMode
-    /// 1); otherwise to the bottom right. It drops below the screen, changes anchor, and rises
+    /// Moves the life panel to the bottom left only for UIMode 2 when ControlMode is not 1 (the
+    /// joypad); otherwise to the bottom right. It drops below the screen, changes anchor, and rises
     /// again, and does nothing if it is already in place at y 30 or more.
     /// </summary>
     IEnumerator LifeMoveAni() {
